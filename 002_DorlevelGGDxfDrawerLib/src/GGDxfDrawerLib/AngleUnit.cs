@@ -1,0 +1,8 @@
+namespace Dorlevel.GGDxfDrawerLib
+{
+    public enum AngleUnit
+    {
+        Radians,
+        Degrees,
+    }
+}

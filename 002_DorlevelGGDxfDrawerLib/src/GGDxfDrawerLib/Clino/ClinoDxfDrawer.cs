@@ -20,7 +20,7 @@ namespace Dorlevel.GGDxfDrawerLib.Clino
             ClinoData = data;
             Scale = 1;
             ScaleAngle = 1;
-            if (data.DrawScaleType == DrawScaleType.丸め値)
+            if (data.DrawScaleType == DrawScaleType.Pole)
             {
                 Scale = data.DrawScale;
             }

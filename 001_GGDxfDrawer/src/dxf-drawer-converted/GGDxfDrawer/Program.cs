@@ -5,6 +5,7 @@ using Dorlevel.GGDxfDrawerLib.Inclino;
 using Dorlevel.GGDxfDrawerLib.Stra;
 using System;
 using System.IO;
+using System.Text;
 
 namespace Dorlevel.GGDxfDrawer
 {
@@ -12,6 +13,8 @@ namespace Dorlevel.GGDxfDrawer
 	{
 		private static void Main(string[] args)
 		{
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+
 			if (args.Length != 3)
 			{
 				Console.WriteLine("usage: GGDxfDrawer [clino|aaa|bbb|ccc] [計測データファイルパス] [保存ディレクトリパス]");

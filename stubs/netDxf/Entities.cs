@@ -27,7 +27,10 @@ namespace netDxf.Entities
             dxf.Write(5, dxf.NextHandle());
             dxf.Write(100, "AcDbEntity");
             dxf.Write(8, LayerName);
-            dxf.Write(100, subclass);
+            if (subclass != null)
+            {
+                dxf.Write(100, subclass);
+            }
         }
     }
 
@@ -157,10 +160,7 @@ namespace netDxf.Entities
                 dxf.Write(10, vertex.Position);
                 dxf.Write(70, 32);
             }
-            dxf.Write(0, "SEQEND");
-            dxf.Write(5, dxf.NextHandle());
-            dxf.Write(100, "AcDbEntity");
-            dxf.Write(8, LayerName);
+            WriteHead(dxf, "SEQEND", null);
         }
     }
 }

@@ -135,6 +135,18 @@ namespace GGDxfDrawer.Tests
             AssertDepthDrawing(dxf, 300, new[] { new double[] { 60, 0, -100 }, new double[] { 150, 0, -300 }, new double[] { 250, 0, -500 } });
         }
 
+        [Theory]
+        [InlineData(1, "1,-25", 300)]
+        [InlineData(0, "", 0)]
+        public void Stra_sizes_the_axis_by_the_largest_value_either_side(int count, string values, double radius)
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            var csv = Path.Combine(Directory.CreateTempSubdirectory().FullName, "stra.csv");
+            File.WriteAllLines(csv, new[] { $"多層移動計N,{count},2", "10,100,1,10,5,1", "2026/01/10 09:00,2,1", values, "5,5" }, Encoding.GetEncoding("Shift_JIS"));
+            var dxf = Run("stra", csv, "多層移動計N-多層移動計.dxf");
+            Assert.Equal(new[] { radius, radius }, dxf.Entities("CIRCLE", "軸").Select(c => c.Number(40)));
+        }
+
         [Fact]
         public void Gps_draws_each_move_from_the_first_measurement()
         {

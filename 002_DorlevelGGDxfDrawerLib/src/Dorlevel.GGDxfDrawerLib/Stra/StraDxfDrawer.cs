@@ -138,8 +138,8 @@ namespace Dorlevel.GGDxfDrawerLib.Stra {
 
             
             // 最小値と最大値の中で大きいほうを左右に振る
-            var slideValue = double.MaxValue;
-            var maxSlideValue = double.MinValue;
+            var slideValue = 0.0;
+            var maxSlideValue = 0.0;
             foreach (var datum in DataSet.DataSource) {
                 foreach (var measureValue in datum.MeasureValues) {
                     // 軸数値
@@ -152,9 +152,9 @@ namespace Dorlevel.GGDxfDrawerLib.Stra {
             TextStyle textStyle = new TextStyle("Arial", "Arial.ttf");
             doc.TextStyles.Add(textStyle);
 
-            // 軸ラベルの高さは、STRAの数値データの最大値 / 10を切り上げ、その後10cm単位で端数を処理する
+            // 軸ラベルの高さは、STRAの数値データの絶対値の最大値 / 10を切り上げ、その後10cm単位で端数を処理する
             var textHeightBase = 10;
-            var textHeight = Math.Ceiling(Math.Abs(maxSlideValue) / textHeightBase) * textHeightBase * ScaleXY;
+            var textHeight = Math.Ceiling(Math.Max(Math.Abs(slideValue), Math.Abs(maxSlideValue)) / textHeightBase) * textHeightBase * ScaleXY;
 
             double lineHeight = textHeight / 5;
 

@@ -6,18 +6,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media.Media3D;
 
-using Colors = netDxf.AciColor;
-
 namespace Dorlevel.GGDxfDrawerLib.Inclino
 {
     public class GpsDxfDrawer : DxfDrawer
     {
         #region "プロパティ"
         //CADの色見本から指定
-        public Colors DefaultLineColor { get; set; }
-        public Colors ReferenceDataLineColor { get; set; }
-        public Colors AxisLineColor { get; set; }
-        public Colors AxisTextColor { get; set; }
+        public AciColor DefaultLineColor { get; set; }
+        public AciColor ReferenceDataLineColor { get; set; }
+        public AciColor AxisLineColor { get; set; }
+        public AciColor AxisTextColor { get; set; }
         public Length AxisTextHeight { get; set; }
         public GpsDataSet DataSet { get; set; }
         public Length DrawDepth { get; set; }
@@ -30,13 +28,13 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
         #region "初期化"
         protected override void Init()
         {
-            DefaultLineColor = Colors.Default;
-            ReferenceDataLineColor = Colors.Cyan;
-            AxisLineColor = Colors.Yellow;
-            AxisTextColor = Colors.Default;
+            DefaultLineColor = AciColor.Default;
+            ReferenceDataLineColor = AciColor.Cyan;
+            AxisLineColor = AciColor.Yellow;
+            AxisTextColor = AciColor.Default;
             AxisTextHeight = Length.FromMM(100);
-            Layers.AddLayer("テキスト", Colors.Yellow);
-            Layers.AddLayer("軸", Colors.DarkGray);
+            Layers.AddLayer("テキスト", AciColor.Yellow);
+            Layers.AddLayer("軸", AciColor.DarkGray);
             Layers["軸"].Transparency = Transparency.FromCadIndex(40);
         }
         #endregion

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media.Media3D;
-using Colors = netDxf.AciColor;
 
 namespace Dorlevel.GGDxfDrawerLib.Inclino
 {
@@ -15,10 +14,10 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
 
         #region "プロパティ"
         //CADの色見本から指定
-        public Colors DefaultLineColor { get; set; }
-        public Colors ReferenceDataLineColor { get; set; }
-        public Colors AxisLineColor { get; set; }
-        public Colors AxisTextColor { get; set; }
+        public AciColor DefaultLineColor { get; set; }
+        public AciColor ReferenceDataLineColor { get; set; }
+        public AciColor AxisLineColor { get; set; }
+        public AciColor AxisTextColor { get; set; }
         public Length AxisTextHeight { get; set; }
         public InclinoDataSet DataSet { get; set; }
         public Length DrawDepth { get; set; }
@@ -37,14 +36,14 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
         {
             //色映見本
             //  http://docs.autodesk.com/ACD/2011/JPN/filesDynamo/CUSTOMIZATION-GUIDE/files/GUID-CC3D6001-1598-4A2C-AB52-466A05062BB0-htm.html
-            DefaultLineColor = Colors.Default;
-            ReferenceDataLineColor = Colors.Cyan;
-            AxisLineColor = Colors.Yellow;
-            AxisTextColor = Colors.Default;
+            DefaultLineColor = AciColor.Default;
+            ReferenceDataLineColor = AciColor.Cyan;
+            AxisLineColor = AciColor.Yellow;
+            AxisTextColor = AciColor.Default;
             AxisTextHeight = Length.FromMM(100);
 
-            Layers.AddLayer("テキスト", Colors.Yellow);
-            Layers.AddLayer("軸", Colors.DarkGray);
+            Layers.AddLayer("テキスト", AciColor.Yellow);
+            Layers.AddLayer("軸", AciColor.DarkGray);
             Layers["軸"].Transparency = Transparency.FromCadIndex(40);
         }
         #endregion

@@ -75,8 +75,8 @@ namespace Dorlevel.GGDxfDrawerLib {
         /// <summary>
         /// Radians to Degrees
         /// </summary>
-        public static double ToDegrees(double radius) {
-            return (radius / (Math.PI / 180));
+        public static double ToDegrees(double radians) {
+            return (radians / (Math.PI / 180));
         }
 
         /// <summary>
@@ -194,10 +194,10 @@ namespace Dorlevel.GGDxfDrawerLib {
         /// <summary>
         /// 角度をラジアンから度に変換します。
         /// </summary>
-        /// <param name="radius">ラジアン</param>
+        /// <param name="radians">ラジアン</param>
         /// <returns></returns>
-        private double ToDeg(double radius) {
-            return (radius / (Math.PI / 180));
+        private double ToDeg(double radians) {
+            return (radians / (Math.PI / 180));
         }
         #endregion
 
@@ -214,14 +214,12 @@ namespace Dorlevel.GGDxfDrawerLib {
         }
 
         public bool Equals(Angle value) {
-            if (ReferenceEquals(this, value)) return true;
             if (value.unit != unit) return false;
             if (value.value != this.value) return false;
             return true;
         }
 
         public static bool Equals(Angle value1, Angle value2){
-            if (ReferenceEquals(value1, value2)) return true;
             return value1.Equals(value2);
         }
 

@@ -147,7 +147,7 @@ namespace Dorlevel.GGDxfDrawerLib.Clino
             if (IsCanDrawAzumisAxis)
             {
                 var azimuthTextStr = new string[] { "N", "E", "S", "W" };
-                netDxf.Entities.MTextAttachmentPoint[] attachmentPoints = { MTextAttachmentPoint.BottomCenter, MTextAttachmentPoint.MiddleLeft, MTextAttachmentPoint.TopCenter, MTextAttachmentPoint.MiddleRight };
+                MTextAttachmentPoint[] attachmentPoints = { MTextAttachmentPoint.BottomCenter, MTextAttachmentPoint.MiddleLeft, MTextAttachmentPoint.TopCenter, MTextAttachmentPoint.MiddleRight };
 
                 for (int i = 0; i < axisCount; i++)
                 {
@@ -180,7 +180,7 @@ namespace Dorlevel.GGDxfDrawerLib.Clino
             for (int i = 0; i < axisCount; i++)
             {
                 var holeVertexInit = new Point3D(poleLength, 0, 0);
-                var qua = new System.Windows.Media.Media3D.Quaternion(new Vector3D(0, 0, 1), pitch * i);
+                var qua = new Quaternion(new Vector3D(0, 0, 1), pitch * i);
                 var trans = Matrix3D.Identity;
                 trans.Rotate(qua);
                 var holeVertexRot = trans.Transform(holeVertexInit);

@@ -138,7 +138,7 @@ namespace Dorlevel.GGDxfDrawerLib.Dist
                     {
                         var offsetInit = new Vector3D(r2 + textHeight * 0.1, 0, 0);
                         var qua = new Quaternion(new Vector3D(0, 0, 1), i * 90);
-                        var trans = new System.Windows.Media.Media3D.Matrix3D();
+                        var trans = new Matrix3D();
                         trans.Rotate(qua);
                         var offset = trans.Transform(offsetInit);
                         MText axisText = new MText(new Vector3(offset.X, offset.Y, z), textHeight);
@@ -155,7 +155,7 @@ namespace Dorlevel.GGDxfDrawerLib.Dist
                 var z = -d * ScaleZ;
                 var offsetInit = new Vector3D(r2, 0, 0);
                 var qua = new Quaternion(new Vector3D(0, 0, 1), i * 45);
-                var mat = new System.Windows.Media.Media3D.Matrix3D();
+                var mat = new Matrix3D();
                 mat.Rotate(qua);
                 var offset = mat.Transform(offsetInit);
                 Line zAxis2 = new Line(new Vector3(offset.X, offset.Y, 0), new Vector3(offset.X, offset.Y, z));

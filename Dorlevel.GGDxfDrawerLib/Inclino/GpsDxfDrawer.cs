@@ -38,11 +38,11 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
             Layers["軸"].Transparency = Transparency.FromCadIndex(40);
         }
         #endregion
-        protected override void Draw(netDxf.DxfDocument doc) {
+        protected override void Draw(DxfDocument doc) {
             DrawAxis(doc);
             DrawData(doc);
         }
-        private void DrawData(netDxf.DxfDocument doc) {
+        private void DrawData(DxfDocument doc) {
             double zOffset = this.DataSet.DataSource[0].Points.Z;
             double xOffset = this.DataSet.DataSource[0].Points.X;
             double yOffset = this.DataSet.DataSource[0].Points.Y;
@@ -76,7 +76,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
                 //紙上の単位。つまりミリメートル。Wpfでは全部この単位なので。
                 //ここでは単に座標決めの始点と終点に充てるだけ
 
-                var p = new netDxf.Entities.Line(new netDxf.Vector3(y_past, x_past, z_past), new netDxf.Vector3(y, x, z));
+                var p = new Line(new Vector3(y_past, x_past, z_past), new Vector3(y, x, z));
 
                 p.Layer = doc.Layers[lineTitle];
                 doc.Entities.Add(p);
@@ -89,7 +89,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
             //ポリライン座標ここまで
 
         }
-        protected void DrawAxis(netDxf.DxfDocument doc)
+        protected void DrawAxis(DxfDocument doc)
         {
             double length = this.DrawDepth.MM;
 
@@ -112,7 +112,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
             for (int i = 0; i < 4; i++) {
                 double maxSize = (DataSet.MaxValue + horizontalText_safespace);
                 Point3D point = new Point3D(maxSize, 0, 0);
-                var q_text = new Quaternion(new System.Windows.Media.Media3D.Vector3D(0, 0, 1), 90 * i);
+                var q_text = new Quaternion(new Vector3D(0, 0, 1), 90 * i);
                 var rot_text = Matrix3D.Identity;
                 rot_text.Rotate(q_text);
                 var point_revised = rot_text.Transform(point);
@@ -147,7 +147,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
 
             foreach (double radius in radiusList) {
                 Vector3D vText = new Vector3D(radius + verticalText_safespace / 2, verticalText_safespace / 2, 0);
-                var q_text = new Quaternion(new System.Windows.Media.Media3D.Vector3D(0, 0, 1), 90);
+                var q_text = new Quaternion(new Vector3D(0, 0, 1), 90);
                 var rot_text = Matrix3D.Identity;
                 rot_text.Rotate(q_text);
                 var v_revised = rot_text.Transform(vText);
@@ -167,7 +167,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
 
             {
                 Vector3D vText = new Vector3D(radiusList.Last() + verticalText_safespace / 2, -verticalText_safespace / 2, 0);
-                var q_text = new Quaternion(new System.Windows.Media.Media3D.Vector3D(0, 0, 1), 90);
+                var q_text = new Quaternion(new Vector3D(0, 0, 1), 90);
                 var rot_text = Matrix3D.Identity;
                 rot_text.Rotate(q_text);
                 var v_revised = rot_text.Transform(vText);

@@ -52,7 +52,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
 
         //座標軸を引く
 
-        protected void DrawAxis(netDxf.DxfDocument doc)
+        protected void DrawAxis(DxfDocument doc)
         {
             double length = this.DrawDepth.MM;
 
@@ -114,7 +114,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
                     for (int i = 0; i < strs.Length; i++)
                     {
                         Vector3D vText = new Vector3D(tick_interval_in_document + value * 0.1, 0, 0);
-                        var q_text = new Quaternion(new System.Windows.Media.Media3D.Vector3D(0, 0, 1), i * 90);
+                        var q_text = new Quaternion(new Vector3D(0, 0, 1), i * 90);
                         var rot_text = Matrix3D.Identity;
                         rot_text.Rotate(q_text);
                         var v_revised = rot_text.Transform(vText);
@@ -137,7 +137,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
                 var endPoint = -length * ScaleZ;
 
                 Vector3D startPoint = new Vector3D(tick_interval_in_document, 0, 0);
-                var q_text = new Quaternion(new System.Windows.Media.Media3D.Vector3D(0, 0, 1), i * 45);
+                var q_text = new Quaternion(new Vector3D(0, 0, 1), i * 45);
                 var rot_text = Matrix3D.Identity;
                 rot_text.Rotate(q_text);
                 var startPoint_R = rot_text.Transform(startPoint);
@@ -176,7 +176,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
             }
         }
         #endregion
-        protected override void Draw(netDxf.DxfDocument doc)
+        protected override void Draw(DxfDocument doc)
         {
             DrawAxis(doc);
 

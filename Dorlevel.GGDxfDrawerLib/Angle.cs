@@ -25,7 +25,7 @@ namespace Dorlevel.GGDxfDrawerLib {
         }
 
         public static Angle Normalize(Angle value) {
-            var newAngle = Empty;
+            Angle newAngle;
             if (value.unit == AngleUnit.Radians) {
                 var newValue = value.value % (Math.PI * 2);
                 if (newValue < 0) {

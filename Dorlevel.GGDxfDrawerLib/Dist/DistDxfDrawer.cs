@@ -49,7 +49,6 @@ namespace Dorlevel.GGDxfDrawerLib.Dist
 
         private void DrawData(DxfDocument doc)
         {
-            double drawZMax = 0;
             int i = 0;
             foreach (DistMeasureDatum datum in DataSet.DataSource)
             {
@@ -72,7 +71,6 @@ namespace Dorlevel.GGDxfDrawerLib.Dist
                     doc.Entities.Add(line);
 
                     vertexes.Add(new PolylineVertex(x, y, z));
-                    drawZMax = Math.Max(drawZMax, z);
                 }
 
                 Polyline polyline = new Polyline(vertexes);

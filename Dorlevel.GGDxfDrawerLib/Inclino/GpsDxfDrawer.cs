@@ -66,8 +66,6 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
 
                 //一つの計測結果から座標を引っこ抜きDxfDocumentに追加
 
-                 List<PolylineVertex> points = new List<PolylineVertex>();
-
                 double x, y, z;
                 z = (datum.Points.Z - zOffset) * scalefactor_plot;
                 x = (datum.Points.X - xOffset) * scalefactor_plot;
@@ -91,18 +89,8 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
         }
         protected void DrawAxis(DxfDocument doc)
         {
-            double length = this.DrawDepth.MM;
-
-            double textHeight = 1;
-
             TextStyle textStyle = new TextStyle("Arial", "Arial.ttf");
             doc.TextStyles.Add(textStyle);
-
-            var z_interval = 10;
-
-            double tick_interval_in_document = Math.Ceiling(textHeight / z_interval);
-
-            var scalefactor = this.ScaleXY;
 
             double horizontalText_safespace = DataSet.MaxValue * 0.05;
             double verticalText_safespace = DataSet.MaxValue * 0.03;

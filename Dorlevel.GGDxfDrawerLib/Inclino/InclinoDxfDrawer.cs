@@ -186,7 +186,6 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
         private void DrawData(DxfDocument doc) {
         
             //Z軸は真下に取る
-            var maxZ = 0.0;
             var numberOfLayers = 0;
 
             foreach (InclinoMeasureDatum datum in this.DataSet.DataSource) {
@@ -219,8 +218,6 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
 
                     //計測点を切ったポリライン
                     points.Add(new PolylineVertex(x, y, z));
-
-                    maxZ = Math.Max(maxZ, z);
                 }
 
                 var polyline = new Polyline(points);

@@ -73,7 +73,6 @@ namespace Dorlevel.GGDxfDrawerLib.Stra {
         }
 
         private void DrawData(DxfDocument doc) {
-            double maxDepth = 0;
             int index = 0;
             
             foreach (var data in DataSet.DataSource) {
@@ -107,9 +106,6 @@ namespace Dorlevel.GGDxfDrawerLib.Stra {
 
                     // ラインの頂点を取得
                     vertexes.Add(new PolylineVertex(slideValue, 0, depth));
-
-                    // 最深値
-                    maxDepth = Math.Max(maxDepth, depth);
                 }
 
                 // ポリラインを描く

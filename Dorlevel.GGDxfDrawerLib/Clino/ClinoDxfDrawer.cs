@@ -165,13 +165,13 @@ namespace Dorlevel.GGDxfDrawerLib.Clino
 
                     var azimuthTextXYZ = new Vector3(azimuthVertex.X, azimuthVertex.Y, azimuthVertex.Z) * (poleLength + textHeight * 3.25);
                     var azimuthText = m.Transform(new Point3D(azimuthTextXYZ.X, azimuthTextXYZ.Y, azimuthTextXYZ.Z));
-                    MText txtNorth = new MText(new Vector3(azimuthText.X, azimuthText.Y, azimuthText.Z), textHeight * 0.75);
-                    txtNorth.AttachmentPoint = attachmentPoints[i];
-                    txtNorth.Value = azimuthTextStr[i];
-                    txtNorth.Layer = azimuthLayer;
-                    txtNorth.Style = englishStyle;
+                    MText txtAzimuth = new MText(new Vector3(azimuthText.X, azimuthText.Y, azimuthText.Z), textHeight * 0.75);
+                    txtAzimuth.AttachmentPoint = attachmentPoints[i];
+                    txtAzimuth.Value = azimuthTextStr[i];
+                    txtAzimuth.Layer = azimuthLayer;
+                    txtAzimuth.Style = englishStyle;
 
-                    doc.Entities.Add(txtNorth);
+                    doc.Entities.Add(txtAzimuth);
                 }
             }
 

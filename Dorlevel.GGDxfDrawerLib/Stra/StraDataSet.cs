@@ -82,10 +82,10 @@ namespace Dorlevel.GGDxfDrawerLib.Stra {
 
                         var pointInfo = sr.ReadLine().Split(',');
 
-                        var xValue = Convert.ToDouble(pointInfo[0]) * 1000;
-                        var yValue = Convert.ToDouble(pointInfo[1]);
+                        var depth = Convert.ToDouble(pointInfo[0]) * 1000;
+                        var slideValue = Convert.ToDouble(pointInfo[1]);
 
-                        measureValue[j] = new Point3D(yValue, 0, xValue);
+                        measureValue[j] = new Point3D(slideValue, 0, depth);
                     }
                     var measureData = new StraMeasureDatum(timestamp, measureValue, isSiteData);
                     dataSet.DataSource.Add(measureData);

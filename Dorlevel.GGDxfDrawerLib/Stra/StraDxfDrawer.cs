@@ -193,16 +193,16 @@ namespace Dorlevel.GGDxfDrawerLib.Stra {
                 var startTransform = rotateMatrix.Transform(start);
 
                 // 罫線を書く
-                var reviewLine = new Line(new Vector3(startTransform.X, startTransform.Y, 0),
+                var verticalLine = new Line(new Vector3(startTransform.X, startTransform.Y, 0),
                     new Vector3(startTransform.X, startTransform.Y, axisLineDepth));
-                reviewLine.Layer = Layers["軸"];
-                doc.Entities.Add(reviewLine);
+                verticalLine.Layer = Layers["軸"];
+                doc.Entities.Add(verticalLine);
             }
 
             for (int i = 0; i < 1; i++) {
-                var logidUnit = Math.Ceiling(DrawDepth.M / MajorUnitZ.M);
+                var majorUnitCount = Math.Ceiling(DrawDepth.M / MajorUnitZ.M);
 
-                for (int j = 1; j < logidUnit; j++) {
+                for (int j = 1; j < majorUnitCount; j++) {
                     var gridTextDepth = -j * MajorUnitZ.MM * ScaleZ;
 
                     var text = new MText(i == 0

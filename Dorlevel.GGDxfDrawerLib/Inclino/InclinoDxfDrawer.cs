@@ -98,7 +98,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
 
                 //90度－270度方向　　Y方向
                 Line line2 = new Line(new Vector3(0, -tick_interval_in_document, z), new Vector3(0, tick_interval_in_document, z));
-                line2.Layer = Layers["軸"]; ;
+                line2.Layer = Layers["軸"];
                 doc.Entities.Add(line2);
 
                 Circle circle = new Circle(Origin.Position + new Vector3(0, 0, z), tick_interval_in_document);

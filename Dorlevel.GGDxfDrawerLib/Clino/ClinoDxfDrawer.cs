@@ -41,11 +41,11 @@ namespace Dorlevel.GGDxfDrawerLib.Clino
             var vertexes = new List<Point3D>();
             for (int step = 0; step < rStep; step++)
             {
-                var x = (radius * Math.Cos(pitch.Radians * step));
-                var y = (radius * Math.Sin(pitch.Radians * step));
+                var x = (radius * Math.Cos(rStart.Radians + pitch.Radians * step));
+                var y = (radius * Math.Sin(rStart.Radians + pitch.Radians * step));
                 vertexes.Add(new Point3D(x, y, 0));
             }
-            vertexes.Add(vertexes[0]);
+            vertexes.Add(new Point3D(radius * Math.Cos(rEnd.Radians), radius * Math.Sin(rEnd.Radians), 0));
 
             return vertexes.ToArray();
         }

@@ -59,6 +59,17 @@ namespace GGDxfDrawer.Tests
         }
 
         [Fact]
+        public void GetArcVertexes_runs_from_the_start_angle_to_the_end_angle()
+        {
+            var vertexes = ClinoDxfDrawer.GetArcVertexes(2, Angle.FromDegrees(90), Angle.FromDegrees(180), Angle.FromDegrees(45));
+
+            Assert.Equal(3, vertexes.Length);
+            DxfFile.AssertPoint(new double[] { 0, 2, 0 }, new[] { vertexes[0].X, vertexes[0].Y, vertexes[0].Z });
+            DxfFile.AssertPoint(new[] { -Math.Sqrt(2), Math.Sqrt(2), 0 }, new[] { vertexes[1].X, vertexes[1].Y, vertexes[1].Z });
+            DxfFile.AssertPoint(new double[] { -2, 0, 0 }, new[] { vertexes[2].X, vertexes[2].Y, vertexes[2].Z });
+        }
+
+        [Fact]
         public void Angle_converts_normalizes_and_compares()
         {
             Assert.Equal(Math.PI, Angle.FromDegrees(180).Radians, 12);

@@ -204,7 +204,7 @@ namespace Dorlevel.GGDxfDrawerLib {
         #region override
 
         public override int GetHashCode() {
-            return value.GetHashCode() ^ unit.GetHashCode();
+            return Radians.GetHashCode();
         }
 
         public override bool Equals(object obj) {
@@ -214,8 +214,7 @@ namespace Dorlevel.GGDxfDrawerLib {
         }
 
         public bool Equals(Angle value) {
-            if (value.unit != unit) return false;
-            if (value.value != this.value) return false;
+            if (value.Radians != Radians) return false;
             return true;
         }
 

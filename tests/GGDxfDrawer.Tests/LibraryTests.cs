@@ -95,7 +95,7 @@ namespace GGDxfDrawer.Tests
             Assert.Equal(Angle.FromDegrees(5), Angle.FromDegrees(10) / 2);
             Assert.True(Angle.FromDegrees(10) < Angle.FromRadians(1));
             Assert.True(Angle.FromDegrees(90) > Angle.FromRadians(1));
-            Assert.True(Angle.FromDegrees(180) != Angle.FromRadians(Math.PI));
+            Assert.True(Angle.FromDegrees(180) == Angle.FromRadians(Math.PI));
             Assert.True(Angle.Empty.IsEmpty);
         }
 

@@ -132,6 +132,8 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
             }
             if (decimalLength > 1)
                 decimalLength -= 2;
+            else
+                decimalLength = 0;
 
             foreach (double radius in radiusList) {
                 Vector3D vText = new Vector3D(radius + verticalText_safespace / 2, verticalText_safespace / 2, 0);

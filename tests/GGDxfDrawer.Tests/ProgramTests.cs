@@ -164,6 +164,22 @@ namespace GGDxfDrawer.Tests
             DxfFile.AssertPoint(new[] { 0.05, -0.05, -0.02 }, third.Point(11));
         }
 
+        [Theory]
+        [InlineData("2,1", new[] { 1.0, 2.0 }, new[] { "1", "2" })]
+        public void Gps_labels_each_ring_with_the_radius(string ringLine, double[] radii, string[] labels)
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            var encoding = Encoding.GetEncoding("Shift_JIS");
+            var lines = File.ReadAllLines(DataPath("gps.csv"), encoding);
+            lines[3] = ringLine;
+            var csv = Path.Combine(Directory.CreateTempSubdirectory().FullName, "gps.csv");
+            File.WriteAllLines(csv, lines, encoding);
+
+            var dxf = Run("gps", csv, "GPS観測点D-GPS.dxf");
+            Assert.Equal(radii, dxf.Entities("CIRCLE", "軸").Select(c => Math.Round(c.Number(40), 6)));
+            Assert.Equal(labels, dxf.Entities("MTEXT", "テキスト").Select(t => t[1]).Take(labels.Length));
+        }
+
         private static readonly double[] Location = { -12345.6, 34567.8, 120.5 };
 
         /// <summary>

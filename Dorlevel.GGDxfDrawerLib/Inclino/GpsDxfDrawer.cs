@@ -113,7 +113,7 @@ namespace Dorlevel.GGDxfDrawerLib.Inclino
             //何重にも同心円を書く
 
             List<double> radiusList = new List<double>();
-            for (double radius = DataSet.IntervalMeasure; radius <= DataSet.MaxValue; radius += DataSet.IntervalMeasure) {
+            for (double radius = DataSet.IntervalMeasure; radius <= DataSet.MaxValue + DataSet.IntervalMeasure * 1e-9; radius += DataSet.IntervalMeasure) {
                 Circle circle1 = new Circle(Origin.Position, radius);
 
                 circle1.Layer = this.Layers["軸"];

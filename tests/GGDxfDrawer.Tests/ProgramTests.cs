@@ -166,6 +166,7 @@ namespace GGDxfDrawer.Tests
 
         [Theory]
         [InlineData("2,1", new[] { 1.0, 2.0 }, new[] { "1", "2" })]
+        [InlineData("0.3,0.1", new[] { 0.1, 0.2, 0.3 }, new[] { "0.1", "0.2", "0.3", "(m)" })]
         public void Gps_labels_each_ring_with_the_radius(string ringLine, double[] radii, string[] labels)
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);

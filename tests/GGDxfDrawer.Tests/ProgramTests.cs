@@ -50,19 +50,25 @@ namespace GGDxfDrawer.Tests
         }
 
         /// <summary>
-        /// The clino CSV with other azimuth, scale and count lines, written as Shift_JIS.
+        /// A shipped CSV with its lines from the first index on replaced, written as Shift_JIS.
         /// </summary>
-        private static string ClinoVariant(string azimuth = "30", string scale = "0,1", string counts = "3,0")
+        private static string Variant(string name, int first, params string[] replacements)
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             var encoding = Encoding.GetEncoding("Shift_JIS");
-            var lines = File.ReadAllLines(DataPath("clino.csv"), encoding);
-            lines[2] = azimuth;
-            lines[3] = scale;
-            lines[4] = counts;
-            var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "clino.csv");
+            var lines = File.ReadAllLines(DataPath(name), encoding);
+            replacements.CopyTo(lines, first);
+            var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
             File.WriteAllLines(path, lines, encoding);
             return path;
+        }
+
+        /// <summary>
+        /// The clino CSV with other azimuth, scale and count lines.
+        /// </summary>
+        private static string ClinoVariant(string azimuth = "30", string scale = "0,1", string counts = "3,0")
+        {
+            return Variant("clino.csv", 2, azimuth, scale, counts);
         }
 
         [Fact]
@@ -169,14 +175,7 @@ namespace GGDxfDrawer.Tests
         [InlineData("0.3,0.1", new[] { 0.1, 0.2, 0.3 }, new[] { "0.1", "0.2", "0.3", "(m)" })]
         public void Gps_labels_each_ring_with_the_radius(string ringLine, double[] radii, string[] labels)
         {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            var encoding = Encoding.GetEncoding("Shift_JIS");
-            var lines = File.ReadAllLines(DataPath("gps.csv"), encoding);
-            lines[3] = ringLine;
-            var csv = Path.Combine(Directory.CreateTempSubdirectory().FullName, "gps.csv");
-            File.WriteAllLines(csv, lines, encoding);
-
-            var dxf = Run("gps", csv, "GPS観測点D-GPS.dxf");
+            var dxf = Run("gps", Variant("gps.csv", 3, ringLine), "GPS観測点D-GPS.dxf");
             Assert.Equal(radii, dxf.Entities("CIRCLE", "軸").Select(c => Math.Round(c.Number(40), 6)));
             Assert.Equal(labels, dxf.Entities("MTEXT", "テキスト").Select(t => t[1]).Take(labels.Length));
         }
